@@ -1,0 +1,70 @@
+using MelveDex.Engine.Domain.ExternalAccessoryManagement;
+using MelveDex.Engine.Domain.BarcodeReader;
+using MelveDex.Engine.Core;
+using MelveDex.Engine.Domain;
+
+namespace MelveDex.Engine.Plugin.Dalmero.iSMP
+{
+    public class BarcodeReader : IBarcodeReaderService
+    {
+        private EAManagement eaManagement;
+        public BarcodeReader(IEAManagement IEAManagement)
+        {
+           // This needs an EAManagement instance. Any other IEAManagement leaves this field null,
+           // and every later call fails.
+           eaManagement = IEAManagement as EAManagement;
+        }
+
+        public event BarcodeEventHandler BarcodeRead;
+
+        public bool IsHardwareBarcodeReader
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public bool ManualScanning
+        {
+            get
+            {
+                return true;
+            }
+        }
+        
+        public bool OverrideScanEvent()
+        {
+            return false; //It has a separate button to activate, expected overrides to be false
+        }
+
+        public void SetMode(ScanMode mode)
+        {
+            var i = 0;
+            var i2 = new byte[100]; //payload
+            eaManagement.pclServiceConnection.SetBarcodeReaderMode(i, i2);
+        }
+
+        public void PowerOn()
+        {
+            // The scan receiver is set before the reader is opened, so callbacks have a target
+            // from the moment scanning starts.
+            eaManagement.pclServiceConnection.InitBarcodeReceiver(OnBarcodeScanned);
+            SetMode(ScanMode.Manual); //Always manual
+            if (!eaManagement.pclServiceConnection.OpenBarcode())
+                throw new BarcodeException(BarcodeException.BRErrorCode.RequestCouldNotBeProcessed, "Could not open connection with Barcode Reader");
+        }
+
+        public void PowerOff()
+        {
+            eaManagement.pclServiceConnection.ReleaseBarcodeReceiver();
+        }
+
+        public void OnBarcodeScanned(string code, BarcodeType type)
+        {
+            Logger.Log(LoggingLevel.Debug, "OnBarcodeScanned event fired");
+            // With no subscribers, a scanned code is dropped without notice.
+            BarcodeRead?.Invoke(code, type);
+        }
+    }
+}
