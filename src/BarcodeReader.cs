@@ -8,11 +8,11 @@ namespace MelveDex.Engine.Plugin.Dalmero.iSMP
     public class BarcodeReader : IBarcodeReaderService
     {
         private EAManagement eaManagement;
-        public BarcodeReader(IEAManagement IEAManagement)
+        public BarcodeReader(IEAManagement eaManagement)
         {
            // This needs an EAManagement instance. Any other IEAManagement leaves this field null,
            // and every later call fails.
-           eaManagement = IEAManagement as EAManagement;
+           this.eaManagement = eaManagement as EAManagement;
         }
 
         public event BarcodeEventHandler BarcodeRead;
