@@ -151,14 +151,12 @@ namespace MelveDex.Engine.Plugin.Dalmero.iSMP
         {
             // This runs on a worker thread, so a status change event can fire off the UI thread.
             // It needs pclServiceConnection, which is set from InitAsync until TerminateAsync.
-            ConnectionStatus status = await Task.Run<ConnectionStatus>(() =>
+            return await Task.Run(() =>
             {
                 ConnectionStatus internalstatus = pclServiceConnection.isCompanionConnected();
                 UpdateConnectionStatusAndNotifyIfChanged(internalstatus);
                 return internalstatus;
             });
-
-            return status;
         }
 
         #endregion

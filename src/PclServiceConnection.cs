@@ -25,8 +25,7 @@ namespace MelveDex.Engine.Plugin.Dalmero.iSMP
 
             // The binder is assumed to be the service's own LocalBinder, which holds only while
             // the service runs in the same process.
-            PclService.LocalBinder mLocalBinder = (PclService.LocalBinder)service;
-            pclService = mLocalBinder.Service;
+            pclService = ((PclService.LocalBinder)service).Service;
             try
             {
                 // Bridge setup is best effort: a failure is logged and the connection stays usable
@@ -97,7 +96,7 @@ namespace MelveDex.Engine.Plugin.Dalmero.iSMP
                 try
                 {
                     byte[] result = new byte[1];
-                    bool success = pclService.CloseBarcode(result);
+                    pclService.CloseBarcode(result);
 
                 }
                 catch (Exception e)
