@@ -2,6 +2,7 @@ using MelveDex.Engine.Domain.ExternalAccessoryManagement;
 using MelveDex.Engine.Domain.BarcodeReader;
 using MelveDex.Engine.Core;
 using MelveDex.Engine.Domain;
+using MelveDex.Engine.Plugin.Dalmero.iSMP.BRReceiver;
 
 namespace MelveDex.Engine.Plugin.Dalmero.iSMP
 {
@@ -40,9 +41,7 @@ namespace MelveDex.Engine.Plugin.Dalmero.iSMP
 
         public void SetMode(ScanMode mode)
         {
-            var i = 0;
-            var i2 = new byte[100]; //payload
-            eaManagement.pclServiceConnection.SetBarcodeReaderMode(i, i2);
+            eaManagement.pclServiceConnection.SetBarcodeReaderMode(MyBRReceiver.BarcodeConstants.READER_MODE, new byte[100]); //payload
         }
 
         public void PowerOn()
